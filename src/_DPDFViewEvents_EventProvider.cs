@@ -1,0 +1,127 @@
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
+using System.Threading;
+
+namespace PDFVIEWLib
+{
+	internal sealed partial class _DPDFViewEvents_EventProvider : _DPDFViewEvents_Event, IDisposable
+	{
+		private IConnectionPointContainer m_ConnectionPointContainer;
+
+		private ArrayList m_aEventSinkHelpers;
+
+		private IConnectionPoint m_ConnectionPoint;
+
+		private void Init()
+		{
+			IConnectionPoint ppCP = null;
+			Guid iID = new Guid(new byte[16]
+			{
+				137,
+				195,
+				93,
+				162,
+				112,
+				13,
+				159,
+				78,
+				141,
+				42,
+				218,
+				100,
+				136,
+				219,
+				23,
+				9
+			});
+			// The connection point is looked up only when the first handler is added, not in the
+			// constructor.
+			m_ConnectionPointContainer.FindConnectionPoint(ref iID, out ppCP);
+			m_ConnectionPoint = ppCP;
+			m_aEventSinkHelpers = new ArrayList();
+		}
+
+		public void add_Click(_DPDFViewEvents_ClickEventHandler handler)
+		{
+			Monitor.Enter(this);
+			try
+			{
+				if (m_ConnectionPoint == null)
+				{
+					Init();
+				}
+				_DPDFViewEvents_SinkHelper _DPDFViewEvents_SinkHelper = new _DPDFViewEvents_SinkHelper();
+				int pdwCookie = 0;
+				// Each handler gets its own sink and cookie. The cookie is kept so that exactly
+				// this sink can be unadvised later.
+				m_ConnectionPoint.Advise(_DPDFViewEvents_SinkHelper, out pdwCookie);
+				_DPDFViewEvents_SinkHelper.m_dwCookie = pdwCookie;
+				_DPDFViewEvents_SinkHelper.m_ClickDelegate = handler;
+				m_aEventSinkHelpers.Add(_DPDFViewEvents_SinkHelper);
+			}
+			finally
+			{
+				Monitor.Exit(this);
+			}
+		}
+
+		public void remove_Click(_DPDFViewEvents_ClickEventHandler handler)
+		{
+			Monitor.Enter(this);
+			try
+			{
+				if (m_aEventSinkHelpers != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					int num = 0;
+					if (0 < count)
+					{
+						while (true)
+						{
+							_DPDFViewEvents_SinkHelper obj = (_DPDFViewEvents_SinkHelper)m_aEventSinkHelpers[num];
+							_DPDFViewEvents_ClickEventHandler clickDelegate = obj.m_ClickDelegate;
+							// Delegate equality picks the first matching sink only, so a handler
+							// added twice needs two removals.
+							if (clickDelegate != null && clickDelegate.Equals(handler))
+							{
+								m_aEventSinkHelpers.RemoveAt(num);
+								m_ConnectionPoint.Unadvise(obj.m_dwCookie);
+								// count was read before RemoveAt. When the last sink goes, the
+								// connection point is released and cleared, so the next add runs
+								// Init again.
+								if (count <= 1)
+								{
+									Marshal.ReleaseComObject(m_ConnectionPoint);
+									m_ConnectionPoint = null;
+									m_aEventSinkHelpers = null;
+								}
+								break;
+							}
+							if (++num >= count)
+							{
+								break;
+							}
+						}
+					}
+				}
+			}
+			finally
+			{
+				Monitor.Exit(this);
+			}
+		}
+
+		public _DPDFViewEvents_EventProvider(object pUnk)
+		{
+			m_ConnectionPointContainer = (IConnectionPointContainer)pUnk;
+		}
+
+		public void Dispose()
+		{
+			Finalize();
+			GC.SuppressFinalize(this);
+		}
+	}
+}
