@@ -177,5 +177,7 @@ namespace PDFVIEWLib
 		[DispId(-552)]
 		[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void AboutBox();
+
+		public virtual extern event _DPDFViewEvents_ClickEventHandler Click;
 	}
 }

@@ -1,0 +1,4 @@
+test:
+	dotnet build src
+
+.PHONY: test
