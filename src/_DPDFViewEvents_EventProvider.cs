@@ -17,25 +17,7 @@ namespace PDFVIEWLib
 		private void Init()
 		{
 			IConnectionPoint ppCP = null;
-			Guid iID = new Guid(new byte[16]
-			{
-				137,
-				195,
-				93,
-				162,
-				112,
-				13,
-				159,
-				78,
-				141,
-				42,
-				218,
-				100,
-				136,
-				219,
-				23,
-				9
-			});
+			Guid iID = typeof(_DPDFViewEvents).GUID;
 			// The connection point is looked up only when the first handler is added, not in the
 			// constructor.
 			m_ConnectionPointContainer.FindConnectionPoint(ref iID, out ppCP);
