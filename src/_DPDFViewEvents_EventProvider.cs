@@ -16,12 +16,10 @@ namespace PDFVIEWLib
 
 		private void Init()
 		{
-			IConnectionPoint ppCP = null;
 			Guid iID = typeof(_DPDFViewEvents).GUID;
 			// The connection point is looked up only when the first handler is added, not in the
 			// constructor.
-			m_ConnectionPointContainer.FindConnectionPoint(ref iID, out ppCP);
-			m_ConnectionPoint = ppCP;
+			m_ConnectionPointContainer.FindConnectionPoint(ref iID, out m_ConnectionPoint);
 			m_aEventSinkHelpers = new ArrayList();
 		}
 
@@ -35,11 +33,9 @@ namespace PDFVIEWLib
 					Init();
 				}
 				_DPDFViewEvents_SinkHelper _DPDFViewEvents_SinkHelper = new _DPDFViewEvents_SinkHelper();
-				int pdwCookie = 0;
 				// Each handler gets its own sink and cookie. The cookie is kept so that exactly
 				// this sink can be unadvised later.
-				m_ConnectionPoint.Advise(_DPDFViewEvents_SinkHelper, out pdwCookie);
-				_DPDFViewEvents_SinkHelper.m_dwCookie = pdwCookie;
+				m_ConnectionPoint.Advise(_DPDFViewEvents_SinkHelper, out _DPDFViewEvents_SinkHelper.m_dwCookie);
 				_DPDFViewEvents_SinkHelper.m_ClickDelegate = handler;
 				m_aEventSinkHelpers.Add(_DPDFViewEvents_SinkHelper);
 			}
