@@ -32,12 +32,12 @@ namespace PDFVIEWLib
 				{
 					Init();
 				}
-				_DPDFViewEvents_SinkHelper _DPDFViewEvents_SinkHelper = new _DPDFViewEvents_SinkHelper();
+				_DPDFViewEvents_SinkHelper sinkHelper = new _DPDFViewEvents_SinkHelper();
 				// Each handler gets its own sink and cookie. The cookie is kept so that exactly
 				// this sink can be unadvised later.
-				m_ConnectionPoint.Advise(_DPDFViewEvents_SinkHelper, out _DPDFViewEvents_SinkHelper.m_dwCookie);
-				_DPDFViewEvents_SinkHelper.m_ClickDelegate = handler;
-				m_aEventSinkHelpers.Add(_DPDFViewEvents_SinkHelper);
+				m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
+				sinkHelper.m_ClickDelegate = handler;
+				m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -53,19 +53,19 @@ namespace PDFVIEWLib
 				if (m_aEventSinkHelpers != null)
 				{
 					int count = m_aEventSinkHelpers.Count;
-					int num = 0;
+					int index = 0;
 					if (0 < count)
 					{
 						while (true)
 						{
-							_DPDFViewEvents_SinkHelper obj = (_DPDFViewEvents_SinkHelper)m_aEventSinkHelpers[num];
-							_DPDFViewEvents_ClickEventHandler clickDelegate = obj.m_ClickDelegate;
+							_DPDFViewEvents_SinkHelper sinkHelper = (_DPDFViewEvents_SinkHelper)m_aEventSinkHelpers[index];
+							_DPDFViewEvents_ClickEventHandler clickDelegate = sinkHelper.m_ClickDelegate;
 							// Delegate equality picks the first matching sink only, so a handler
 							// added twice needs two removals.
 							if (clickDelegate != null && clickDelegate.Equals(handler))
 							{
-								m_aEventSinkHelpers.RemoveAt(num);
-								m_ConnectionPoint.Unadvise(obj.m_dwCookie);
+								m_aEventSinkHelpers.RemoveAt(index);
+								m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								// count was read before RemoveAt. When the last sink goes, the
 								// connection point is released and cleared, so the next add runs
 								// Init again.
@@ -77,7 +77,7 @@ namespace PDFVIEWLib
 								}
 								break;
 							}
-							if (++num >= count)
+							if (++index >= count)
 							{
 								break;
 							}
